@@ -135,6 +135,7 @@ public class GameManager : MonoBehaviour
         Anim_Enter_Sound.Play();
         Ui.SetActive(false);
         Pausemenu.SetActive(true);
+        StartCoroutine(pausewait());
     }
     IEnumerator pausewait()
     {

@@ -21,12 +21,12 @@ public class RatingManager : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        // FillList runs first, then level 0 is forced unlocked in the data regardless of saved
-        // prefs.
-        FillList();
+        // Level 0 is forced unlocked in the data regardless of saved prefs, then FillList applies
+        // the data to the buttons.
         levelListNew[0].isUnlocked = 1;
         levelListNew[0].isInteractable = true;
         Unlock_Image[0].enabled = false;
+        FillList();
     }
 
 

@@ -189,11 +189,11 @@ public class VehicleSelection : MonoBehaviour
         if (playerMoney >= vehiclePrice[vehicleIndex])
         {
             PlayerPrefs.SetInt("vehicle" + vehicleIndex + string.Empty, 1);
-            // The reduced balance is shown and stored under "playerMoney". Gamemenu.Coin and the
-            // "Coin" key are not changed here.
+            // The reduced balance is shown and stored in Gamemenu.Coin and the "Coin" key.
             playerMoney -= vehiclePrice[vehicleIndex];
             Score.text = playerMoney + "$";
-            PlayerPrefs.SetFloat("playerMoney", playerMoney);
+            Gamemenu.Coin = (int)playerMoney;
+            PlayerPrefs.SetInt("Coin", Gamemenu.Coin);
             // Price 0 makes CheckButtons treat this vehicle as owned and affordable for the rest
             // of this scene.
             vehiclePrice[vehicleIndex] = 0;

@@ -17,8 +17,8 @@ public class timer : MonoBehaviour
     }
     void Update()
     {
-        // Time counts up at twice scaled time, starting from 300, so the display starts at 05:00.
-        timeLeft += (Time.deltaTime * 2);
+        // Time counts down at twice scaled time, starting from 300, so the display starts at 05:00.
+        timeLeft -= (Time.deltaTime * 2);
         // give an integer.
         roundedTimer = Mathf.CeilToInt(timeLeft);
 
