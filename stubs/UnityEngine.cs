@@ -26,7 +26,7 @@ namespace UnityEngine
         /// <summary>Destroys the current scene's objects, builds the scene and wakes it.</summary>
         public static void Load(int scene)
         {
-            foreach (var g in objects) g.Kill();
+            foreach (var g in objects.ToList()) g.Kill();
             objects.Clear();
             routines.Clear();
             doomed.Clear();
@@ -224,6 +224,7 @@ namespace UnityEngine
         public Transform parent { get; private set; }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value.x, value.y, value.z); }
         public Transform GetChild(int index) => children[index];
+        public int childCount => children.Count;
 
         public void SetParent(Transform p, bool worldPositionStays = true)
         {
