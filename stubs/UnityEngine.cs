@@ -190,7 +190,8 @@ namespace UnityEngine
         {
             destroyed = true;
             foreach (var c in components) c.destroyed = true;
-            foreach (var c in transform.children) c.gameObject.Kill();
+            foreach (var c in transform.children.ToList()) c.gameObject.Kill();
+            transform.SetParent(null);
             Engine.objects.Remove(this);
         }
     }
