@@ -85,9 +85,9 @@ namespace UnityEngine
             foreach (var b in live.Where(On)) Call(b, "LateUpdate");
         }
 
-        public static void Frames(int count, float step = 0.02f)
+        public static void Frames(int count)
         {
-            for (int i = 0; i < count; i++) Frame(step);
+            for (int i = 0; i < count; i++) Frame();
         }
 
         internal static void Run(MonoBehaviour owner, IEnumerator body) => Step(new Routine { owner = owner, body = body });
@@ -223,7 +223,7 @@ namespace UnityEngine
         public Quaternion rotation = Quaternion.identity;
         internal readonly List<Transform> children = new List<Transform>();
         public Transform parent { get; private set; }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value.x, value.y, value.z); }
+        public Vector3 eulerAngles => rotation.eulerAngles;
         public Transform GetChild(int index) => children[index];
         public int childCount => children.Count;
 
