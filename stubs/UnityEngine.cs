@@ -27,7 +27,6 @@ namespace UnityEngine
         public static void Load(int scene)
         {
             foreach (var g in objects.ToList()) g.Kill();
-            objects.Clear();
             routines.Clear();
             doomed.Clear();
             pending = null;
