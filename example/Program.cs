@@ -94,7 +94,7 @@ public static class Program
             if (!s.gameObject.activeSelf) return screen;
             var wheels = s.vehicles[s.vehicleIndex].GetComponent<EVP.VehicleController>().wheels.Select(w => w.wheelCollider.suspensionDistance);
             var toasts = Enumerable.Range(0, s.toastMPoint.childCount).Select(i => s.toastMPoint.GetChild(i).gameObject.name);
-            return screen + $"\n  shop: vehicle {s.vehicleIndex} {s.VehiclePrice.text}, balance {s.Score.text} | buttons: "
+            return screen + $"\n  shop: vehicle {s.vehicleIndex} {s.VehiclePrice.text} | buttons: "
                 + $"{Open(Scenes.Next.gameObject, Scenes.Previous.gameObject, Scenes.Select.gameObject, Scenes.Buy.gameObject, s.Customize_Button)}"
                 + $" | toasts: {string.Join(" ", toasts)} | suspension: {string.Join(" ", wheels)}";
         }

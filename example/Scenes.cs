@@ -105,7 +105,7 @@ public static class Scenes
         Shop.vehicles = Enumerable.Range(0, 3).Select(i => Car(i, true)).ToArray();
         Shop.TouchPad = Enumerable.Range(0, 3).Select(i => Add<Image>("TouchPad " + i, camera.transform, false).gameObject).ToArray();
         Shop.VehiclePrice = Add<Text>("VehiclePrice", camera.transform);
-        Shop.Score = Add<Text>("Score", camera.transform);
+        Shop.Score = Menu.ScoreText; // the menu's coin display, which StartGameMenu fills
         Shop.Gamemenu = Menu;
         Shop.Customize_Button = Obj("Customize", camera.transform);
         Shop.FrontWheelSuspension = Add<Slider>("Front", camera.transform);

@@ -124,7 +124,7 @@ public class GameTests
         OpenShop(1);
         Shop.PurchaseVehicle();
         Assert.Equal(1, PlayerPrefs.GetInt("vehicle1"));
-        Assert.Equal("500$", Shop.Score.text);
+        Assert.Equal("500$", Menu.ScoreText.text);
         Assert.Equal(500, PlayerPrefs.GetInt("Coin"));
         Assert.Equal("toastVSuccess", Shop.toastMPoint.GetChild(0).gameObject.name);
         Assert.True(Select.gameObject.activeSelf);
