@@ -49,27 +49,27 @@ public class GameManager : MonoBehaviour
         // Time.timeScale carries across scene loads, so a pause in the previous scene would
         // otherwise leave this one frozen.
         Timescale();
-        int Level2 = PlayerPrefs.GetInt("LevelSelect");
-        Level[Level2].SetActive(true);
+        int levelIndex = PlayerPrefs.GetInt("LevelSelect");
+        Level[levelIndex].SetActive(true);
 
         int ChooseCar = PlayerPrefs.GetInt("vehicleIndex");
         Player = Cars[ChooseCar];
         Maincamera.GetComponent<EVP.VehicleCameraController>().target = Cars[ChooseCar];
         Cars[ChooseCar].gameObject.SetActive(true);
-        Cars[ChooseCar].position = playerpos[Level2].transform.position;
-        Cars[ChooseCar].rotation = playerpos[Level2].transform.rotation;
+        Cars[ChooseCar].position = playerpos[levelIndex].transform.position;
+        Cars[ChooseCar].rotation = playerpos[levelIndex].transform.rotation;
         // The engine audio and water effect are found by child position (child 2's child 1, and
         // child 5), so every car must keep this hierarchy order.
         EngineAudio = Player.GetChild(2).transform.GetChild(1).gameObject;
         WaterEffect = Player.GetChild(5).gameObject;
         // Level indexes 0 to 24 use the plain with the night skybox, and 25 and up use the terrain
         // with the day skybox.
-        if (Level2 <= 24)
+        if (levelIndex <= 24)
         {
             plain.SetActive(true);
             RenderSettings.skybox = NightSkybox;
         }
-        if (Level2 >= 25)
+        if (levelIndex >= 25)
         {
             Terrain.SetActive(true);
             RenderSettings.skybox = DaySkyBox;

@@ -27,26 +27,26 @@ public class NexlLevelScript : MonoBehaviour {
             // in place when coins are added.
             StartCoroutine(PlayerWait());
             Gamemanager.ScoreText.text = string.Empty + Gamemanager.Score;
-            int Lel = PlayerPrefs.GetInt("LevelSelect");
+            int levelIndex = PlayerPrefs.GetInt("LevelSelect");
             Gamemanager.CompeleteLevelMenu.SetActive(true);
             Gamemanager.Ui.SetActive(false);
             Gamemanager.EngineAudio.SetActive(false);
             StartCoroutine(wait());
             // Unlocks by writing the key (index + 2) as text. RatingManager reads keys by button
             // label, so with 1-based labels this key is the next level's label.
-            PlayerPrefs.SetInt(string.Empty + (Lel + 2), 1);
+            PlayerPrefs.SetInt(string.Empty + (levelIndex + 2), 1);
         
             // Rewards by level index: 0–9 give 1000, 10–19 give 1500, 20–27 give 2000. Any other
             // index keeps the previous Score.
-            if (Lel < 10 && Lel >= 0)
+            if (levelIndex < 10 && levelIndex >= 0)
             {
                 Gamemanager.Score = 1000;
             }
-            if (Lel < 20 && Lel >= 10)
+            if (levelIndex < 20 && levelIndex >= 10)
             {
                 Gamemanager.Score = 1500;
             }
-            if (Lel < 28 && Lel >= 20)
+            if (levelIndex < 28 && levelIndex >= 20)
             {
                 Gamemanager.Score = 2000;
             }

@@ -14,11 +14,11 @@ public class StartGameMenu : MonoBehaviour
     public GameObject Shar;
     public GameObject Select_Car;
 
-    int CarIndex;
+    int openLevelList;
     public GameObject play;
     public NativePopUpsTab NativPopup;
     private bool lerpon;
-    int A;
+    int unlockedLevel;
     public Text ScoreText;
     public int Coin;
     int b;
@@ -32,24 +32,25 @@ public class StartGameMenu : MonoBehaviour
     void Awake()
     {
         Time.timeScale = 1.0f;
-        A = PlayerPrefs.GetInt("UnlockLevel");
+        unlockedLevel = PlayerPrefs.GetInt("UnlockLevel");
       
         // A "Level" value of 1, set by GameManager.Next, opens the level list directly. Both
         // branches reset it to 0, so the next entry shows the main screen.
-        CarIndex = PlayerPrefs.GetInt("Level");
+        openLevelList = PlayerPrefs.GetInt("Level");
        
         Coin = PlayerPrefs.GetInt("Coin");
       
         ScoreText.text = Coin + "$";
         StartupSetting();
-        // Lel is the last level index plus 1. The rate prompt appears after odd-indexed levels
-        // (Lel 2, 4, …) until "Rated" is set. A fresh install gives Lel 1, so there is no prompt.
-        int Lel = PlayerPrefs.GetInt("LevelSelect") + 1;
-        if (Lel != 0 && Lel % 2 == 0 && PlayerPrefs.GetInt("Rated") == 0)
+        // levelNumber is the last level index plus 1. The rate prompt appears after odd-indexed
+        // levels (levelNumber 2, 4, …) until "Rated" is set. A fresh install gives levelNumber 1,
+        // so there is no prompt.
+        int levelNumber = PlayerPrefs.GetInt("LevelSelect") + 1;
+        if (levelNumber != 0 && levelNumber % 2 == 0 && PlayerPrefs.GetInt("Rated") == 0)
         {
             NativPopup.RateDialogPopUp();
         }
-        if (CarIndex == 1)
+        if (openLevelList == 1)
         {
             Level.SetActive(true);
             play.SetActive(false);
@@ -89,7 +90,7 @@ public class StartGameMenu : MonoBehaviour
     }
     public void Levelselect(int i)
     {
-        A = PlayerPrefs.GetInt("UnlockLevel");
+        unlockedLevel = PlayerPrefs.GetInt("UnlockLevel");
         Back.SetActive(false);
         Level.SetActive(false);
         // This must be stored before scene 1 loads, because GameManager.Awake reads it.
