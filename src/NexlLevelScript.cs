@@ -67,7 +67,7 @@ public class NexlLevelScript : MonoBehaviour {
         yield return new WaitForSeconds(0.5f);
 
         timeLeft = Gamemanager.timer.timeLeft;
-        StartCoroutine(ScoreWiat());
+        StartCoroutine(ScoreWait());
         StartCoroutine(Timewait());
         Gamemanager.TimeText.text = Gamemanager.timer.TimerText.text;
         Gamemanager.timer.enabled = false;
@@ -76,7 +76,7 @@ public class NexlLevelScript : MonoBehaviour {
         PlayerPrefs.SetInt("Coin", finalscore);
     }
 
-    IEnumerator ScoreWiat()
+    IEnumerator ScoreWait()
     {
         // Counts up in steps of 100. For example, 1500 gives 16 updates, about one per frame,
         // because the wait is shorter than a frame.

@@ -72,17 +72,17 @@ public class StartGameMenu : MonoBehaviour
         }
 
     }
-    IEnumerator LoadAsyncronously()
+    IEnumerator LoadAsynchronously()
     {
 
-        AsyncOperation opration = SceneManager.LoadSceneAsync(1);
+        AsyncOperation operation = SceneManager.LoadSceneAsync(1);
         play.SetActive(false);
         loading.SetActive(true);
-        while (!opration.isDone)
+        while (!operation.isDone)
         {
             // Unity's load progress stops at 0.9 until activation. Dividing by 0.9 maps that to a
             // full bar, and the clamp caps it at 1.
-            float progress = Mathf.Clamp01(opration.progress / .9f);
+            float progress = Mathf.Clamp01(operation.progress / .9f);
             LoadingImage.fillAmount = progress;
             yield return null;
         }
@@ -95,7 +95,7 @@ public class StartGameMenu : MonoBehaviour
         Level.SetActive(false);
         // This must be stored before scene 1 loads, because GameManager.Awake reads it.
         PlayerPrefs.SetInt("LevelSelect", i);
-        StartCoroutine(LoadAsyncronously());
+        StartCoroutine(LoadAsynchronously());
         Time.timeScale = 1.0f;
     }
     public void Quit()
