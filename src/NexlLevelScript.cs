@@ -26,7 +26,7 @@ public class NexlLevelScript : MonoBehaviour {
             // PlayerWait reads Score only after 0.5 s, so the reward set further down is already
             // in place when coins are added.
             StartCoroutine(PlayerWait());
-            Gamemanager.ScoreText.text = string.Empty + Gamemanager.Score;
+            Gamemanager.ScoreText.text = Gamemanager.Score.ToString();
             int levelIndex = PlayerPrefs.GetInt("LevelSelect");
             Gamemanager.CompeleteLevelMenu.SetActive(true);
             Gamemanager.Ui.SetActive(false);
@@ -34,7 +34,7 @@ public class NexlLevelScript : MonoBehaviour {
             StartCoroutine(wait());
             // Unlocks by writing the key (index + 2) as text. RatingManager reads keys by button
             // label, so with 1-based labels this key is the next level's label.
-            PlayerPrefs.SetInt(string.Empty + (levelIndex + 2), 1);
+            PlayerPrefs.SetInt((levelIndex + 2).ToString(), 1);
         
             // Rewards by level index: 0–9 give 1000, 10–19 give 1500, 20–27 give 2000. Any other
             // index keeps the previous Score.
@@ -82,7 +82,7 @@ public class NexlLevelScript : MonoBehaviour {
         // because the wait is shorter than a frame.
         for (int i = 0; i <= Gamemanager.Score; i = i + 100)
         {
-            Gamemanager.ScoreText.text = string.Empty + i;
+            Gamemanager.ScoreText.text = i.ToString();
             yield return new WaitForSeconds(0.00001f);
             Gamemanager.Coin_Sound.Play();
         }

@@ -41,7 +41,7 @@ public class RatingManager : MonoBehaviour
             levelclass.levelText.text = levelListNew[i].levelText;
             // The unlock key is the button's label text, which matches the key NexlLevelScript
             // writes on finish.
-            int unlockStatus = PlayerPrefs.GetInt(string.Empty + levelclass.levelText.text);
+            int unlockStatus = PlayerPrefs.GetInt(levelclass.levelText.text);
             if (unlockStatus == 1)
             {
                 levelListNew[i].isUnlocked = 1;
@@ -51,8 +51,7 @@ public class RatingManager : MonoBehaviour
             // Levels not unlocked in prefs keep their serialized isUnlocked and isInteractable
             // values.
             levelclass.isUnlocked = levelListNew[i].isUnlocked;
-            Button temButton=levelclass.GetComponent<Button> ();
-            temButton.interactable = levelListNew[i].isInteractable;
+            levelclass.GetComponent<Button>().interactable = levelListNew[i].isInteractable;
         }
     }
 

@@ -80,10 +80,8 @@ public class VehicleSelection : MonoBehaviour
 
         // Slider values are saved every frame and applied to the shown vehicle. Wheels 0 and 1
         // take the front value, and wheels 2 and 3 take the rear value.
-        float vFrontWheelSuspension = FrontWheelSuspension.value;
-        float vrearWheelSuspension = RearWheelSuspension.value;
-        PlayerPrefs.SetFloat("FrontWheelSuspension", vFrontWheelSuspension);
-        PlayerPrefs.SetFloat("RearWheelSuspension", vrearWheelSuspension);
+        PlayerPrefs.SetFloat("FrontWheelSuspension", FrontWheelSuspension.value);
+        PlayerPrefs.SetFloat("RearWheelSuspension", RearWheelSuspension.value);
 
         vehicles[vehicleIndex].GetComponent<EVP.VehicleController>().wheels[0].wheelCollider.suspensionDistance = FrontWheelSuspension.value;
         vehicles[vehicleIndex].GetComponent<EVP.VehicleController>().wheels[1].wheelCollider.suspensionDistance = FrontWheelSuspension.value;
