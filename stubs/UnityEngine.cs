@@ -464,10 +464,3 @@ namespace UnityEngine.SceneManagement
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => Engine.LoadAsync(sceneBuildIndex);
     }
 }
-
-namespace UnityEngine.SocialPlatforms.Impl
-{
-    // GameManager names this namespace and uses nothing from it; a namespace with no type is not
-    // emitted into the assembly, so it holds this one marker.
-    internal class Marker { }
-}
